@@ -2,13 +2,11 @@ using System;
 using System.Runtime.InteropServices;
 using Delegate = System.Delegate;
 
-namespace Solrovio
+namespace LansaNix
 {
-	namespace UI
-	{
 		namespace Mobile
 		{
-			using Binding;
+			using LansaNix.Binding;
 			
 			/// <summary>
 			/// Managed handle to one native view. Each call sends the stored pointer to the iOS
@@ -110,7 +108,10 @@ namespace Solrovio
 				
 				public void SetScriptError(ScriptCallErrorType errror, string message)
 				{
-					throw new Exception("not implemented");
+					if(PlatformDetector.IsMac)
+						LansaNix_NativePINVOKE_iOS.View_SetScriptError(swigCPtr, (int)errror, message);
+					else
+						LansaNix_NativePINVOKE_Android.View_SetScriptError(swigCPtr, (int)errror, message);
 				}
 
 				
@@ -348,5 +349,4 @@ namespace Solrovio
 				}
 			}
 		}
-	}
 }

@@ -1,10 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Solrovio
+namespace LansaNix
 {
-	namespace UI
-	{
 		namespace Mobile
 		{
 			
@@ -98,5 +96,4 @@ namespace Solrovio
 				}
 			}
 		}
-	}
 }

@@ -1,10 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Solrovio
+namespace LansaNix
 {
-	namespace UI
-	{
 		namespace Mobile
 		{
 			
@@ -211,5 +209,4 @@ namespace Solrovio
 				}
 			}
 		}
-	}
 }
