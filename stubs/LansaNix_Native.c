@@ -314,6 +314,7 @@ VIEWINFO_FIELD(IsTransparent, isTransparent, int)
 /* ---- directors ---------------------------------------------------------------------------- */
 
 void *new_EventListener(void) { return xcalloc(sizeof(EventListener)); }
+void delete_EventListener(void *self) { free(self); }
 void EventListener_director_connect(void *self, void (*systemReady)(void *),
                                     void (*onError)(void *, void *), void (*keyboard)(int, void *))
 {
@@ -326,6 +327,7 @@ void EventListener_director_connect(void *self, void (*systemReady)(void *),
 }
 
 void *new_FileHandler(void) { return xcalloc(sizeof(FileHandler)); }
+void delete_FileHandler(void *self) { free(self); }
 void FileHandler_director_connect(void *self, void (*readFile)(const char *, void *, void *))
 {
     FileHandler *f = self;
@@ -335,6 +337,7 @@ void FileHandler_director_connect(void *self, void (*readFile)(const char *, voi
 }
 
 void *new_ILogHandler(void) { return xcalloc(sizeof(LogHandler)); }
+void delete_ILogHandler(void *self) { free(self); }
 void ILogHandler_director_connect(void *self, void (*writeLog)(int, const char *, unsigned, void *),
                                   void (*assertion)(const char *, void *))
 {
@@ -380,6 +383,8 @@ void delete_ViewListener(void *self)
     l->deleted = 1;
     listener_unref(l);
 }
+
+void delete_ViewListenerBase(void *self) { delete_ViewListener(self); }
 
 /* ---- system -------------------------------------------------------------------------------- */
 

@@ -29,6 +29,21 @@ namespace LansaNix.Mobile
     }
 
     public virtual void Dispose() {
+      lock(this) {
+        if(swigCPtr.Handle != IntPtr.Zero) {
+          if (swigCMemOwn) {
+            swigCMemOwn = false;
+            if (PlatformDetector.IsMac)
+              LansaNix_NativePINVOKE_iOS.delete_FileHandler(swigCPtr);
+            else
+              LansaNix_NativePINVOKE_Android.delete_FileHandler(swigCPtr);
+          }
+          Instances.Remove(swigCPtr.Handle);
+          UnmanagedReference.Unregister(this);
+          swigCPtr = new HandleRef(null, IntPtr.Zero);
+        }
+        GC.SuppressFinalize(this);
+      }
     }
 
     public virtual void ReadFile(string url, ResourceResponse response) {

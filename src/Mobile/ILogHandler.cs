@@ -30,6 +30,21 @@ namespace LansaNix.Mobile
     }
 
     public virtual void Dispose() {
+      lock(this) {
+        if(swigCPtr.Handle != IntPtr.Zero) {
+          if (swigCMemOwn) {
+            swigCMemOwn = false;
+            if (PlatformDetector.IsMac)
+              LansaNix_NativePINVOKE_iOS.delete_ILogHandler(swigCPtr);
+            else
+              LansaNix_NativePINVOKE_Android.delete_ILogHandler(swigCPtr);
+          }
+          Instances.Remove(swigCPtr.Handle);
+          UnmanagedReference.Unregister(this);
+          swigCPtr = new HandleRef(null, IntPtr.Zero);
+        }
+        GC.SuppressFinalize(this);
+      }
     }
 
     public virtual void WriteLog(Severity severity, string message, uint length) {

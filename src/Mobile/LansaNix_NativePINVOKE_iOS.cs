@@ -53,15 +53,19 @@ internal class LansaNix_NativePINVOKE_iOS : LansaNix_NativePINVOKE {
   [DllImport(Library)] public static extern bool ViewInfo_IsTransparent_get(HandleRef self);
 
   [DllImport(Library)] public static extern IntPtr new_EventListener();
+  [DllImport(Library)] public static extern void delete_EventListener(HandleRef self);
   [DllImport(Library)] public static extern void EventListener_director_connect(HandleRef self, EventListener.SwigDelegate_SystemReady delegate0, EventListener.SwigDelegate_OnError delegate1, EventListener.SwigDelegate_OnSoftwareKeyboardVisibilityChanged delegate2);
 
   [DllImport(Library)] public static extern IntPtr new_FileHandler();
+  [DllImport(Library)] public static extern void delete_FileHandler(HandleRef self);
   [DllImport(Library)] public static extern void FileHandler_director_connect(HandleRef self, FileHandler.SwigDelegate_ReadFile delegate0);
 
   [DllImport(Library)] public static extern IntPtr new_ILogHandler();
+  [DllImport(Library)] public static extern void delete_ILogHandler(HandleRef self);
   [DllImport(Library)] public static extern void ILogHandler_director_connect(HandleRef self, ILogHandler.SwigDelegate_WriteLog delegate0, ILogHandler.SwigDelegate_Assert delegate1);
 
   [DllImport(Library)] public static extern IntPtr new_ViewListenerBase();
+  [DllImport(Library)] public static extern void delete_ViewListenerBase(HandleRef self);
   [DllImport(Library)] public static extern void ViewListenerBase_director_connect(HandleRef self, ViewListenerBase.SwigDelegate_Release delegate0, ViewListenerBase.SwigDelegate_OnViewCreated delegate1, ViewListenerBase.SwigDelegate_OnFinishLoad delegate2, ViewListenerBase.SwigDelegate_OnFailLoad delegate3, ViewListenerBase.SwigDelegate_OnURLRequest delegate4, ViewListenerBase.SwigDelegate_OnReadyForBindings delegate5, ViewListenerBase.SwigDelegate_OnBindingsReleased delegate6, ViewListenerBase.SwigDelegate_OnError delegate7, ViewListenerBase.SwigDelegate_OnScriptMessage delegate8, ViewListenerBase.SwigDelegate_OnCallback delegate9, ViewListenerBase.SwigDelegate_OnJavaScriptMessage delegate10, ViewListenerBase.SwigDelegate_OnNewTouchEvent delegate11);
 
   [DllImport(Library)] public static extern IntPtr new_ViewListener();

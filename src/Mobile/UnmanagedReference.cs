@@ -5,7 +5,7 @@ namespace LansaNix.Mobile
 
   /// <summary>
   /// Keeps director wrappers reachable: native code holds their pointers and calls back into them
-  /// for as long as the engine runs.
+  /// until the wrapper is disposed.
   /// </summary>
   internal static class UnmanagedReference {
     private static readonly HashSet<object> References = new HashSet<object>();
@@ -13,6 +13,12 @@ namespace LansaNix.Mobile
     internal static void Register(HandleRef reference) {
       lock (References) {
         References.Add(reference.Wrapper);
+      }
+    }
+
+    internal static void Unregister(object wrapper) {
+      lock (References) {
+        References.Remove(wrapper);
       }
     }
   }

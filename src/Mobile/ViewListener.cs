@@ -120,8 +120,8 @@ public class ViewListener : ViewListenerBase {
   }
 
   /// <summary>
-  /// The finalizer uses the same Dispose path, so a listener that is never disposed still frees
-  /// native memory it owns once it is collected.
+  /// The finalizer uses the same Dispose path. A listener made with the public constructor stays in
+  /// Instances until it is disposed, so only Dispose frees the native memory it owns.
   /// </summary>
   ~ViewListener() {
     Dispose();
@@ -145,6 +145,8 @@ public class ViewListener : ViewListenerBase {
           }
         }
 
+        Instances.Remove(swigCPtr.Handle);
+        UnmanagedReference.Unregister(this);
         // Zeroing the handle makes later calls skip the native work and makes getCPtr return this
         // zero handle.
         swigCPtr = new HandleRef(null, IntPtr.Zero);

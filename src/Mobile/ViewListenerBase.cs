@@ -73,14 +73,30 @@ public class ViewListenerBase : IDisposable {
   }
 
   /// <summary>
-  /// Dispose is virtual, so a derived override also runs here on the finalizer thread. Finalization
-  /// is not suppressed, so that override may run again after an explicit Dispose.
+  /// Dispose is virtual, so a derived override also runs here on the finalizer thread.
   /// </summary>
   ~ViewListenerBase() {
     Dispose();
   }
 
   public virtual void Dispose() {
+    lock(this) {
+      if (swigCPtr.Handle != IntPtr.Zero) {
+        if (swigCMemOwn) {
+          swigCMemOwn = false;
+          if (PlatformDetector.IsMac) {
+            LansaNix_NativePINVOKE_iOS.delete_ViewListenerBase(swigCPtr);
+          }
+          else {
+            LansaNix_NativePINVOKE_Android.delete_ViewListenerBase(swigCPtr);
+          }
+        }
+        Instances.Remove(swigCPtr.Handle);
+        UnmanagedReference.Unregister(this);
+        swigCPtr = new HandleRef(null, IntPtr.Zero);
+      }
+      GC.SuppressFinalize(this);
+    }
   }
 
   /// <summary>

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 namespace LansaNix.Mobile.Tests
@@ -45,6 +47,24 @@ namespace LansaNix.Mobile.Tests
       Assert.True(engine.System.Uninitialize());
       Assert.False(engine.System.Uninitialize());
       Assert.Equal(new[] { "BindingsReleased index.html", "Release" }, engine.Record);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static WeakReference[] CreateAndDispose()
+    {
+      var wrappers = new IDisposable[] { new ViewListener(), new ViewListenerBase(), new ILogHandler(), new FileHandler(), new EventListener() };
+      foreach (var wrapper in wrappers)
+        wrapper.Dispose();
+      return wrappers.Select(wrapper => new WeakReference(wrapper)).ToArray();
+    }
+
+    [Fact]
+    public void DisposedListenersAndHandlers_AreLetGo()
+    {
+      WeakReference[] wrappers = CreateAndDispose();
+      GC.Collect();
+      GC.WaitForPendingFinalizers();
+      Assert.Equal(new bool[5], wrappers.Select(wrapper => wrapper.IsAlive));
     }
 
     [Fact]
