@@ -146,7 +146,6 @@ public class ViewListener : ViewListenerBase {
         }
 
         Instances.Remove(swigCPtr.Handle);
-        UnmanagedReference.Unregister(this);
         // Zeroing the handle makes later calls skip the native work and makes getCPtr return this
         // zero handle.
         swigCPtr = new HandleRef(null, IntPtr.Zero);
