@@ -8,7 +8,7 @@ using LansaNix.Binding;
 /// Entry points of the engine linked statically into the app.
 /// </summary>
 internal class LansaNix_NativePINVOKE_iOS : LansaNix_NativePINVOKE {
-  private const string Library = SolvoBex.Name;
+  private const string Library = NativeLibraryName.Name;
 
   static LansaNix_NativePINVOKE_iOS() {
     SWIGRegisterArgumentNullCallback_LansaNix_Native(ArgumentNullCallback);

@@ -3,7 +3,7 @@ namespace LansaNix
   /// <summary>
   /// Name of the native library for use in DllImport declarations
   /// </summary>
-  internal class SolvoBex
+  internal class NativeLibraryName
   {
     /// <summary>
     /// "__Internal" makes Mono resolve DllImport against the main executable, as needed when native
