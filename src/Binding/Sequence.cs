@@ -7,23 +7,23 @@ namespace LansaNix.Binding
     */
     internal struct Sequence
     {
-        public void Begin(LansaNix.Mobile.Binding.ValueType type, long size, BlobWriter blob)
+        public void Begin(LansaNix.Mobile.Binding.ValueType type, long count, BlobWriter blob)
         {
-            Size = blob.WriteRaw((ulong)type);
+            SizeOffset = blob.WriteRaw((ulong)type);
             blob.WriteRaw(0ul);
-            blob.WriteRaw((ulong)size);
+            blob.WriteRaw((ulong)count);
         }
 
         /// <summary>
-        /// Call only after Begin on the same blob; it writes a value computed from the current byte
-        /// count minus the Size that Begin stored.
+        /// Call only after Begin on the same blob; it writes, at the SizeOffset that Begin stored, the
+        /// byte count from there to the blob's end.
         /// </summary>
         public void Finish(BlobWriter blob)
         {
-            long position = blob.GetBytesCount() - Size;
-            blob.WriteAt((ulong)position, Size);
+            long size = blob.GetBytesCount() - SizeOffset;
+            blob.WriteAt((ulong)size, SizeOffset);
         }
 
-        private long Size;
+        private long SizeOffset;
     }
 }
