@@ -10,7 +10,7 @@ namespace LansaNix.Binding
   /// </summary>
   internal class GenericInvoker
   {
-    System.Delegate Callback;
+    Delegate Callback;
     Binder Binder;
     object[] Arguments;
     static Type[] GenericSignature;
@@ -27,7 +27,7 @@ namespace LansaNix.Binding
         GenericSignature = new Type[]
         {
           typeof(string),
-          typeof(LansaNix.Mobile.Binding.Value[])
+          typeof(Value[])
         };
       }
       var ParameterTypes = Callback.Method.GetParameters().Select(parameter => parameter.ParameterType);
@@ -60,15 +60,13 @@ namespace LansaNix.Binding
         Valid = false;
       }
 
-      var Callbackargs = new LansaNix.Mobile.Binding.Value[length - 1];
-
-      var getImporter = (Func<LansaNix.Mobile.Binding.Value>)importer.Read<LansaNix.Mobile.Binding.Value>;
+      var Callbackargs = new Value[length - 1];
 
       for(int i = 1; i < length; i++) 
       {
         try
         {
-          Callbackargs[i-1] = getImporter();
+          Callbackargs[i-1] = importer.Read<Value>();
         }
         catch (BindingException exception)
         {
