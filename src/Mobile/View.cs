@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Delegate = System.Delegate;
 
 namespace LansaNix
 {
@@ -106,12 +105,12 @@ namespace LansaNix
 					RegisterForEventInternal(name, r.thunk, r.id);
 				}
 				
-				public void SetScriptError(ScriptCallErrorType errror, string message)
+				public void SetScriptError(ScriptCallErrorType error, string message)
 				{
 					if(PlatformDetector.IsMac)
-						LansaNix_NativePINVOKE_iOS.View_SetScriptError(swigCPtr, (int)errror, message);
+						LansaNix_NativePINVOKE_iOS.View_SetScriptError(swigCPtr, (int)error, message);
 					else
-						LansaNix_NativePINVOKE_Android.View_SetScriptError(swigCPtr, (int)errror, message);
+						LansaNix_NativePINVOKE_Android.View_SetScriptError(swigCPtr, (int)error, message);
 				}
 
 				
