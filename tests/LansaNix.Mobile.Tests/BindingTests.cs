@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LansaNix.Mobile.Binding;
 using Xunit;
+using ValueType = LansaNix.Mobile.Binding.ValueType;
 
 namespace LansaNix.Mobile.Tests
 {
@@ -97,7 +98,7 @@ namespace LansaNix.Mobile.Tests
       Assert.Contains("Info Event score (3 arguments)", engine.Record);
       byte[] bytes = engine.Received();
       var words = Enumerable.Range(0, bytes.Length / 8).Select(i => BitConverter.ToUInt64(bytes, i * 8));
-      Assert.Equal(new ulong[] { 2, 10, 5, 2, 'o' | 'k' << 8, 1, 1 }, words);
+      Assert.Equal(new ulong[] { (ulong)ValueType.Integer, 10, (ulong)ValueType.String, 2, 'o' | 'k' << 8, (ulong)ValueType.Boolean, 1 }, words);
       Assert.Throws<UnsupportedPrimitiveTypeException>(() => view.TriggerEvent("when", DateTime.Now));
     }
 

@@ -101,10 +101,10 @@ namespace LansaNix.Mobile.Tests
       Assert.Equal(new object[] { false, 320, 200 }, new object[] { view.IsShowing(), view.GetWidth(), view.GetHeight() });
       Assert.Contains("Info Move 5,6", engine.Record);
 
-      Engine.StandIn_Touch(View.getCPtr(view), 1, 0, 7, 8);
+      Engine.StandIn_Touch(View.getCPtr(view), 1, (int)ViewListenerBase.TouchEventPhase.TEP_Began, 7, 8);
       view.SetInputState(ViewInputState.VIS_Transparent);
       Assert.Equal(ViewInputState.VIS_Transparent, view.GetInputState());
-      Engine.StandIn_Touch(View.getCPtr(view), 2, 3, 9, 9);
+      Engine.StandIn_Touch(View.getCPtr(view), 2, (int)ViewListenerBase.TouchEventPhase.TEP_Ended, 9, 9);
       Assert.Contains("Info Touch 1 0 7,8", engine.Record);
       Assert.Contains("NewTouchEvent 2 3 9,9", engine.Record);
       Assert.DoesNotContain("NewTouchEvent 1 0 7,8", engine.Record);
@@ -122,8 +122,8 @@ namespace LansaNix.Mobile.Tests
       var engine = new Engine();
       View view = engine.CreateView();
       view.ExecuteScript("document.title = 'x'");
-      Engine.StandIn_PageMessage(View.getCPtr(view), 2, "careful", 14);
-      Engine.StandIn_PageDialog(View.getCPtr(view), 2, "Name?", "Ann");
+      Engine.StandIn_PageMessage(View.getCPtr(view), (int)ViewListenerBase.MessageLevel.ML_WARNING, "careful", 14);
+      Engine.StandIn_PageDialog(View.getCPtr(view), (int)ViewListenerBase.JavaScriptMessageType.JSMT_Prompt, "Name?", "Ann");
       view.DispatchKeyEventInternal(1, 65);
 
       Assert.Contains("Info ExecuteScript document.title = 'x'", engine.Record);
