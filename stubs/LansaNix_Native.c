@@ -238,10 +238,10 @@ static void write_log(LogHandler *lh, int minSeverity, int severity, const char 
     free(msg);
 }
 
-/* log(system, severity, fmt, ...) of the spec; "log" itself would clash with the C builtin. */
+/* Logs through the system's handler at its filter; "log" itself would clash with the C builtin. */
 #define log_line(sys, severity, ...) write_log((sys)->logHandler, (sys)->logSeverity, (severity), __VA_ARGS__)
 #define VLOG(...) log_line(v->system, SEV_INFO, __VA_ARGS__)      /* an Info line of view v */
-#define engine_assert(sys, ...) write_log((sys)->logHandler, 0, SEV_ASSERT_CALL, __VA_ARGS__)
+#define engine_assert(sys, ...) write_log((sys)->logHandler, SEV_TRACE, SEV_ASSERT_CALL, __VA_ARGS__)
 
 static void raise_argument_null(const char *message, const char *paramName)
 {
